@@ -74,7 +74,7 @@ public static class Program {
 		}
 	}
 
-	public static void AddScenes () {
+	static void AddScenes () {
 
 		Engine.Scenes["Loader"] = () => {
 
