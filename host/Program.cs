@@ -79,12 +79,12 @@ public static class Program {
 		Engine.Scenes["Loader"] = () => {
 
 			new GameObject("Loader").AddComponent<Loader>();
-			Script<MusicManager>("Music");
+			Script<MusicManager>(new GameObject("Music"));
 		};
 
 		Engine.Scenes["Menu"] = () => {
 
-			Menu menu = Script<Menu>("Menu");
+			Menu menu = Script<Menu>(new GameObject("Menu"));
 			menu.buttonSound = Clip("button");
 			menu.play = Label("PLAY", 0.6f);
 			menu.volume = Label("Volume", 0.4f, "");
@@ -110,7 +110,7 @@ public static class Program {
 			health.menu = Label("MENU", 0.3f);
 			player.AddComponent<AudioSource>();
 
-			GameNav nav = Script<GameNav>("GameNav");
+			GameNav nav = Script<GameNav>(new GameObject("GameNav"));
 			nav.retry = health.retry;
 			nav.menu = health.menu;
 			nav.buttonSound = Clip("button");
@@ -129,7 +129,7 @@ public static class Program {
 			enemyShip.enemyBullet = Shot("EnemyBullet", "Enemy", -500f);
 			spawner.enemyShip = enemyShip.gameObject;
 
-			ParticleEffectHelper effects = Script<ParticleEffectHelper>("Effects");
+			ParticleEffectHelper effects = Script<ParticleEffectHelper>(new GameObject("Effects"));
 			effects.particleEffectAsteroid = Effect("AsteroidExplosion");
 			effects.particleEffectEnemyShip = Effect("ShipExplosion");
 			effects.particleEffectPlayer = Effect("PlayerExplosion");
@@ -163,10 +163,9 @@ public static class Program {
 		return shot;
 	}
 
-	// An object with the script and an AudioSource for it.
-	static T Script<T> (string name) where T : MonoBehaviour, new() {
+	// The script on the object, with an AudioSource for it.
+	static T Script<T> (GameObject gameObject) where T : MonoBehaviour, new() {
 
-		GameObject gameObject = new GameObject(name);
 		gameObject.AddComponent<AudioSource>();
 		return gameObject.AddComponent<T>();
 	}
@@ -175,8 +174,7 @@ public static class Program {
 
 		GameObject enemy = Body(name, "Enemy", 0.5f, true);
 		enemy.AddComponent<Rigidbody2D>();
-		enemy.AddComponent<AudioSource>();
-		return enemy.AddComponent<T>();
+		return Script<T>(enemy);
 	}
 
 	static ParticleSystem Effect (string name) {

@@ -31,7 +31,8 @@ public static class Engine {
 
 	public static void Frame () {
 
-		foreach (MonoBehaviour script in Scripts().Where(script => script.enabled && !script.started)) {
+		List<MonoBehaviour> scripts = objects.SelectMany(gameObject => gameObject.components.OfType<MonoBehaviour>()).ToList();
+		foreach (MonoBehaviour script in scripts.Where(script => script.enabled && !script.started)) {
 			script.started = true;
 			Call(script, "Start");
 		}
@@ -40,7 +41,7 @@ public static class Engine {
 		}
 		Triggers();
 		foreach (string message in new[] { "Update", "OnGUI" }) {
-			foreach (MonoBehaviour script in Scripts().Where(script => script.enabled && script.started)) Call(script, message);
+			foreach (MonoBehaviour script in scripts.Where(script => script.enabled && script.started)) Call(script, message);
 		}
 
 		// The speaker: sounds are mixed after the frame, at the listener's volume then.
@@ -69,8 +70,6 @@ public static class Engine {
 		Screen.height = 1080;
 		Screen.sleepTimeout = 0;
 	}
-
-	static List<MonoBehaviour> Scripts () => objects.SelectMany(gameObject => gameObject.components.OfType<MonoBehaviour>()).ToList();
 
 	// Each pair of circles that begins to overlap tells both objects once.
 	static void Triggers () {

@@ -110,6 +110,7 @@ public class GameTests {
 	public void MenuShowsBestScore () {
 		Start();
 		Assert.Equal("BEST: 0", Text("Best").text);
+		Engine.Reset();
 		PlayerPrefs.SetInt("Highscore", 120);
 		Start();
 		Assert.Equal("BEST: 120", Text("Best").text);
